@@ -12,12 +12,11 @@ public class SoundController : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Callers pass a clip index and a volume, and the body uses neither.
+	/// Plays the clip at that index at the location, its volume scaled by masterVolume.
 	/// </summary>
 	public void  PlaySFX ( Vector3 location  ,   int audioIndex  ,   float volumeness  ){
 		
-		
-		
+		AudioSource.PlayClipAtPoint(allSFX[audioIndex], location, volumeness*masterVolume);
 		
 	}
 	
