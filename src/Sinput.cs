@@ -37,11 +37,7 @@ public class Sinput : MonoBehaviour
 	}
 	
 	void Start () {
-		defaults = GetSettings();
-	}
-	
-	private string[] GetSettings(){
-		return new string[] {jumpKey, card1Key, card2Key, card3Key, quitKey, leftKey, rightKey, upKey, downKey, joyHorizontal, joyVertical};
+		defaults = new string[] {jumpKey, card1Key, card2Key, card3Key, quitKey, leftKey, rightKey, upKey, downKey, joyHorizontal, joyVertical};
 	}
 	
 	public void ResetSettings(){

@@ -53,11 +53,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] materials = new Material[] { new Material() };
 
-		public Material material
-		{
-			get { return materials[0]; }
-			set { materials[0] = value; }
-		}
+		public Material material { get { return materials[0]; } }
 	}
 
 	public class Camera : Behaviour
