@@ -40,7 +40,6 @@ public class CharacterProfileManager : MonoBehaviour{
 	}
 	
 	public void RebuildProfiles(){//extend array to include new profiles
-		// If originals is empty, count still starts at 1, so the last slot overruns.
 		profiles = new CharacterProfile[transform.childCount+originals.Length];
 		
 		int count = 0;
@@ -49,7 +48,7 @@ public class CharacterProfileManager : MonoBehaviour{
 			profiles[i] = originals[i].GetComponent<CharacterProfile>();
 			count = i;
 		}
-		count++;
+		count = originals.Length;
 		
 		foreach (Transform t in transform){
 			profiles[count] = t.gameObject.GetComponent<CharacterProfile>();
@@ -70,10 +69,10 @@ public class CharacterProfileManager : MonoBehaviour{
 		
 		foreach (Transform t in transform){
 			CharacterProfile chara = t.gameObject.GetComponent<CharacterProfile>();
-			// Record format is |$name$type$r$g$b x3$, with each colour as 4 digits; a name
-			// containing $ or | corrupts the file.
+			// Record format is |$name$type$r$g$b x3$, with each colour as 4 digits; $ and | are
+			// left out of the name, as they would end its field.
 			outputStr+="|";
-			outputStr+="$"+chara.charaName;
+			outputStr+="$"+chara.charaName.Replace("$", string.Empty).Replace("|", string.Empty);
 			outputStr+="$"+chara.modelType;
 			outputStr+="$"+Float2String(chara.colour1.r);
 			outputStr+="$"+Float2String(chara.colour1.g);

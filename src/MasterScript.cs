@@ -931,9 +931,16 @@ public class MasterScript : MonoBehaviour {
 						ShuffleDeck();
 						MatchState = "ACTIVE";
 						turnTimer = Time.time + turnTime;
-						if (gameStyle == "CARD") {
-							// Retries random slots until one holds a player. This needs at least
-							// one seated player, or it never ends.
+						// When every player left in the last tick of the count-in, no turn is
+						// given and the empty match returns to matching below.
+						bool seated = false;
+						for (int i = 0; i < players.Length; i++) {
+							if (players[i] != null) {
+								seated = true;
+							}
+						}
+						if (gameStyle == "CARD" && seated) {
+							// Retries random slots until one holds a player.
 							while (playerTurnID == -1) {
 								playerTurnID = Random.Range(0, players.Length);
 								if (players[playerTurnID] == null) {
@@ -1005,8 +1012,10 @@ public class MasterScript : MonoBehaviour {
 						turnTimeObj.transform.localPosition = new Vector3(scale.x/2, 0, 0);
 						if (Time.time >= turnTimer) {
 							// Running out of time costs 100 damage that cannot be blocked, and the
-							// turn passes on.
-							players[playerTurnID].GetComponent<PlayerControl>().TakeUnstoppableDamage(100);
+							// turn passes on. A player who has left takes no damage.
+							if (players[playerTurnID] != null) {
+								players[playerTurnID].GetComponent<PlayerControl>().TakeUnstoppableDamage(100);
+							}
 							NextPlayerTurn();
 						}
 					}
@@ -1056,6 +1065,7 @@ public class MasterScript : MonoBehaviour {
 				}
 				if (count == 0) {
 					Destroy(GameObject.Find("LevelContainer"));
+					Destroy(gameOverBoxes);
 					HUDgamecards[0].renderer.enabled = false;
 					HUDgamecards[1].renderer.enabled = false;
 					HUDgamecards[2].renderer.enabled = false;

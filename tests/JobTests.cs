@@ -118,6 +118,20 @@ public class JobTests
 	}
 
 	[Fact]
+	public void CardMatchEndsWhenTheTurnIsLeftEmptyAndAnEmptyCountInReturnsToMatching()
+	{
+		Game.Start(Game.Card + "frames 3800\n");
+		int turn = Game.Player(1).playersTurn ? 1 : 2;
+		Assert.Equal(0, Game.Player(3 - turn).lives);
+		string output = Game.Then((turn == 1 ? "press escape\n" : "press backspace\n") + "frames 800\nscreen\n");
+		Assert.Contains("text PlayerControl_" + (3 - turn) + ": P" + (3 - turn) + " LOSE", output);
+		string leaveLastTick = Game.Card.Replace("frames 300\n", "frames 297\n") + "hold escape\nhold backspace\nframes 1\nrelease escape\nrelease backspace\nframes 2\nscreen\n";
+		System.Threading.Tasks.Task<string> run = System.Threading.Tasks.Task.Run(() => Game.Start(leaveLastTick));
+		Assert.True(run.Wait(10000));
+		Assert.Contains("text GameText: Press Jump to Join!", run.Result);
+	}
+
+	[Fact]
 	public void SurvivalHitsScoreTheThrowerRespawnAndRankByScore()
 	{
 		string output = Game.Start(Game.Survival + "hold a\nframes 30\nrelease a\npress d\npress z\nframes 20\n");

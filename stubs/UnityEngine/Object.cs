@@ -119,8 +119,12 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
+		// A destroyed object's components can't be had: Unity throws, and so does this.
 		public T GetComponent<T>() where T : Component
 		{
+			if (destroyed) {
+				throw new System.NullReferenceException("The object " + name + " has been destroyed.");
+			}
 			foreach (Component c in components) {
 				if (c is T) {
 					return (T)c;
