@@ -96,23 +96,23 @@ public class MasterScript : MonoBehaviour {
 				pushForce = players[i].GetComponent<PlayerControl>().avatarObj.transform.position - shockwavePosition;
 				pushForce.Normalize();
 				
-				int damamgeValue = 1*damageScale;
+				int damageValue = 1*damageScale;
 				if (Vector3.Distance( players[i].GetComponent<PlayerControl>().avatarObj.transform.position , shockwavePosition) < shockwaveScale/8) {
 					pushForce *= 3;
-					damamgeValue = 3*damageScale;
+					damageValue = 3*damageScale;
 				}
 				else if (Vector3.Distance( players[i].GetComponent<PlayerControl>().avatarObj.transform.position , shockwavePosition) < shockwaveScale/4) {
 					pushForce *= 2;
-					damamgeValue = 2*damageScale;
+					damageValue = 2*damageScale;
 				}
 				else {
-					damamgeValue = 1*damageScale;
+					damageValue = 1*damageScale;
 				}
                 // The ignored player is still pushed below and only skips the damage. The same
                 // argument is passed on as the damage source, so the damage is credited to it.
                 if (players[i].GetComponent<PlayerControl>() != ignorePlayer)
                 {
-                    players[i].GetComponent<PlayerControl>().TakeDamage(damamgeValue, ignorePlayer);
+                    players[i].GetComponent<PlayerControl>().TakeDamage(damageValue, ignorePlayer);
                 }
 				players[i].GetComponent<PlayerControl>().PushForce(pushForce);
 			}
@@ -861,15 +861,14 @@ public class MasterScript : MonoBehaviour {
 						
 							// Seats the new player in the first free slot only. With five players
 							// seated, further presses are ignored.
-							bool joanswer = false;
+							bool seatFound = false;
 							for (int j = 0; j < players.Length; j++) {
-								if (players[j] == null && joanswer == false) {
-									GameObject newPlayerControl = (GameObject)(Instantiate(playerControlPrefab));
-									players[j] = newPlayerControl;
+								if (players[j] == null && seatFound == false) {
+									players[j] = (GameObject)(Instantiate(playerControlPrefab));
 									players[j].GetComponent<PlayerControl>().sinput = sinputs[i];
 									players[j].name = "PlayerControl_" + (j+1).ToString();
 									players[j].GetComponent<PlayerControl>().playerNumber = j+1;
-									joanswer = true;
+									seatFound = true;
 								}
 							}
 						}
@@ -878,18 +877,18 @@ public class MasterScript : MonoBehaviour {
 				}
 				// The match starts only when at least one player has joined and every joined
 				// player is ready.
-				bool flag = false;
+				bool allReady = false;
 				for (int i = 0; i < players.Length; i++) {
 					if (players[i] != null) {
-						flag =true;
+						allReady = true;
 					}
 				}
 				for (int i = 0; i < players.Length; i++) {
 					if (players[i] != null && players[i].GetComponent<PlayerControl>().ready == false) {
-						flag = false;
+						allReady = false;
 					}
 				}
-				if (flag) {
+				if (allReady) {
 					levelLoaded = false;
 					// levelLoaded is cleared first. Code in the loaded level must set it back to
 					// true, or INITIALISEMATCH waits forever.
@@ -1028,19 +1027,19 @@ public class MasterScript : MonoBehaviour {
 					
 					// Same ready check as in matching. Everyone must confirm before play returns
 					// to matching.
-					bool flag = false;
+					bool allReady = false;
 					for (int i = 0; i < players.Length; i++) {
 						if (players[i] != null) {
-							flag = true;
+							allReady = true;
 						}
 					}
 					for (int i = 0; i < players.Length; i++) {
 						if (players[i] != null && players[i].GetComponent<PlayerControl>().ready == false) {
-							flag = false;
+							allReady = false;
 						}
 					}
 					
-					if (flag) {
+					if (allReady) {
 						Destroy(gameOverBoxes);
 						if (theThing != null) {
 							Destroy(theThing);
@@ -1515,15 +1514,15 @@ public class MasterScript : MonoBehaviour {
 		// With an empty pile, or a pile holding only threes, the top counts as "2", so any card
 		// the "2" row accepts may start the pile.
 		string top = "2";
-		bool lookingfortop = false;
+		bool topFound = false;
 		// Scans from the newest card down and takes the first card that is not a "3". Threes are
 		// see-through: a 3 played on a 7 leaves 7 as the top for the next card.
 		for (int i = pile.Count-1; i >= 0; i--) {
-			// lookingfortop stops the scan after the first hit, so older cards never overwrite the
+			// topFound stops the scan after the first hit, so older cards never overwrite the
 			// top that was found.
-			if (((Card)pile[i]).cvalue != "3" && !lookingfortop) {
+			if (((Card)pile[i]).cvalue != "3" && !topFound) {
 				top = ((Card)pile[i]).cvalue;
-				lookingfortop = true;
+				topFound = true;
 			}
 		}
 		
