@@ -31,23 +31,23 @@ public class BulletScript : MonoBehaviour
 		
 		Ray ray = new Ray(lastPos, transform.position-lastPos);
 		RaycastHit hit = new RaycastHit();
-		float distFromRay = Vector3.Distance(lastPos, transform.position);
+		float stepDistance = Vector3.Distance(lastPos, transform.position);
 		// The mask depends on the owner so the ray never reports a hit on the shooter's own layer;
 		// any owner outside 1 to 5 keeps the default mask.
-		int maskEq = 7937;
+		int layerMask = 7937;
 		if (bulletOwner==1){
-			maskEq = 7681;
+			layerMask = 7681;
 		}else if (bulletOwner==2){
-			maskEq = 7425;
+			layerMask = 7425;
 		}else if (bulletOwner==3){
-			maskEq = 6913;
+			layerMask = 6913;
 		}else if (bulletOwner==4){
-			maskEq = 5889;
+			layerMask = 5889;
 		}else if (bulletOwner==5){
-			maskEq = 3841;
+			layerMask = 3841;
 		}
 		// The ray length is exactly this step's distance, so only things crossed this frame count.
-		if (Physics.Raycast(ray,out hit, distFromRay, maskEq)){
+		if (Physics.Raycast(ray,out hit, stepDistance, layerMask)){
 			
 			//make an explosion whenever a bullet hits something
 			PlayerControl pc = new PlayerControl();

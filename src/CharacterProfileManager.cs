@@ -253,9 +253,8 @@ public class CharacterProfileManager : MonoBehaviour{
 		//theCol 1.2, or whatever, we need 0 to 999
 		theCol*=1000;
 		theCol = Mathf.Round(theCol);//and round it off
-		int loomColour = (int)theCol;
 		
-		retStr = loomColour.ToString();
+		retStr = ((int)theCol).ToString();
 		while (retStr.Length<4){
 			retStr = "0"+retStr;
 		}

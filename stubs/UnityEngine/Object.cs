@@ -43,25 +43,25 @@ namespace UnityEngine
 			copy.transform.localScale = source.transform.localScale;
 			copy.transform.rotation = source.transform.rotation;
 			foreach (Component c in source.components) {
-				Component k = (Component)c.MemberwiseClone();
-				k.gameObject = copy;
-				for (System.Type t = k.GetType(); t != typeof(Component); t = t.BaseType) {
+				Component clone = (Component)c.MemberwiseClone();
+				clone.gameObject = copy;
+				for (System.Type t = clone.GetType(); t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						if (f.GetValue(k) is System.Array a) {
-							f.SetValue(k, a.Clone());
+						if (f.GetValue(clone) is System.Array a) {
+							f.SetValue(clone, a.Clone());
 						}
 					}
 				}
-				if (k is MonoBehaviour) {
-					((MonoBehaviour)k).started = false;
+				if (clone is MonoBehaviour) {
+					((MonoBehaviour)clone).started = false;
 				}
-				if (k is Renderer) {
-					Material[] materials = ((Renderer)k).materials;
+				if (clone is Renderer) {
+					Material[] materials = ((Renderer)clone).materials;
 					for (int i = 0; i < materials.Length; i++) {
 						materials[i] = new Material(materials[i]);
 					}
 				}
-				copy.components.Add(k);
+				copy.components.Add(clone);
 			}
 			foreach (Transform child in source.transform) {
 				GameObject childCopy = Copy(child.gameObject);
