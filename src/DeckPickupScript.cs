@@ -32,7 +32,7 @@ public class DeckPickupScript : MonoBehaviour{
 			
 			// The bar shrinks from full to empty as wait runs out; this assumes pickupDelay is
 			// non-zero, and wait above pickupDelay overfills it.
-			waitBar.transform.localScale = new Vector3((float)wait/(float)pickupDelaySetting,1,1);
+			waitBar.transform.localScale = new Vector3((float)wait/pickupDelaySetting,1,1);
 			
 		}else{
 			waitBarPlane.renderer.enabled=false;

@@ -139,7 +139,7 @@ public class MasterScript : MonoBehaviour {
 		// Five fixed slots. A null slot is a free seat, and every loop over players must check for
 		// null.
 		players = new GameObject[5];
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < players.Length; i++) {
 			players[i] = null;
 		}
 		HUDgamecards = new GameObject[3];
@@ -1315,7 +1315,7 @@ public class MasterScript : MonoBehaviour {
 		Card[] tempdeck = new Card[55];
 		GameObject newcontainer = new GameObject();
 		newcontainer.name = "_CardObjContainer";
-		for (int i = 0; i < 55; i++) {
+		for (int i = 0; i < tempdeck.Length; i++) {
 			GameObject newcard = new GameObject();
 			newcard.name = "card_" + i.ToString();
 			newcard.AddComponent<Card>();

@@ -104,14 +104,14 @@ public class PlayerControl : MonoBehaviour
 				}
 			}else{
 				MoveAvatar();
-				for (int i = 0; i < 3; i++){
+				for (int i = 0; i < hand.Length; i++){
 					if (hand[i] != null && Pressed("Card" + (i+1).ToString())){
 						PlayCard(i);
 					}
 				}
 				PickUpCards();
 			}
-			healthBar.transform.localScale = new Vector3((float)health/(float)maxHealth, 1, 1);
+			healthBar.transform.localScale = new Vector3((float)health/maxHealth, 1, 1);
 			infoText.text = "P" + playerNumber.ToString() + " " + characterName + "\nHealth " + health.ToString() + " Lives " + lives.ToString() + " Score " + score.ToString();
 			if (playersTurn){
 				infoText.text += "\nYOUR TURN";
@@ -201,7 +201,7 @@ public class PlayerControl : MonoBehaviour
 		Vector3 pos = avatarObj.transform.position;
 		DeckPickupScript deckPickup = pickup.GetComponent<DeckPickupScript>();
 		if (deckPickup.wait == 0 && Mathf.Abs(pickup.transform.position.x-pos.x) < 1 && Mathf.Abs(pickup.transform.position.y-pos.y) < 2){
-			for (int i = 0; i < 3; i++){
+			for (int i = 0; i < hand.Length; i++){
 				if (hand[i] == null){
 					hand[i] = master.TakeCardFromDeck();
 				}
@@ -240,7 +240,7 @@ public class PlayerControl : MonoBehaviour
 			hudAvatar.transform.localPosition = new Vector3(-1, 0, 0);
 		}
 		if (master.inGameHud){
-			for (int i = 0; i < 3; i++){
+			for (int i = 0; i < hudCards.Length; i++){
 				GameObject cardCopy = (GameObject)(Instantiate(hudCards[i]));
 				cardCopy.AddComponent<CopyTexture>().targetObj = hudCards[i];
 				cardCopy.transform.parent = avatarObj.transform;
@@ -297,7 +297,7 @@ public class PlayerControl : MonoBehaviour
 	}
 	
 	public void ReapplyCardTextures(){
-		for (int i = 0; i < 3; i++){
+		for (int i = 0; i < hand.Length; i++){
 			if (hand[i] != null){
 				hudCards[i].renderer.material.SetTexture("_MainTex", hand[i].cardTexture);
 			}else{
@@ -331,7 +331,7 @@ public class PlayerControl : MonoBehaviour
 		if (playersTurn){
 			master.NextPlayerTurn();
 		}
-		for (int i = 0; i < 3; i++){
+		for (int i = 0; i < hand.Length; i++){
 			if (hand[i] != null){
 				master.AddCardToDeck(hand[i]);
 				hand[i] = null;
