@@ -407,9 +407,9 @@ public class MasterScript : MonoBehaviour {
 		
 		
 		if (GameState == "OPTION") {
-			scrollVector = GUILayout.BeginScrollView(scrollVector, new GUILayoutOption[0]);
+			scrollVector = GUILayout.BeginScrollView(scrollVector);
 			
-			if (GUILayout.Button("Back", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Back")) {
 				GameState = "TITLE";
 				SaveSettings();
 				GameObject title = GameObject.Find("TitleGraphics");
@@ -417,124 +417,124 @@ public class MasterScript : MonoBehaviour {
 					child.gameObject.renderer.enabled = true;
 				}
 			}
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
 			//turn time
 			if (turnTime == 5) {
-				GUILayout.Label("Turn Time (when Playing card): 5 Seconds", new GUILayoutOption[0]);
+				GUILayout.Label("Turn Time (when Playing card): 5 Seconds");
 			}
 			else if (turnTime == 15) {
-				GUILayout.Label("Turn Time (when Playing card): 15 Seconds", new GUILayoutOption[0]);
+				GUILayout.Label("Turn Time (when Playing card): 15 Seconds");
 			}
 			else if (turnTime == 30) {
-				GUILayout.Label("Turn Time (when Playing card): 30 Seconds", new GUILayoutOption[0]);
+				GUILayout.Label("Turn Time (when Playing card): 30 Seconds");
 			}		
-			if (GUILayout.Button("5 Seconds", new GUILayoutOption[0])) {
+			if (GUILayout.Button("5 Seconds")) {
 				turnTime = 5;
 			}	
-			if (GUILayout.Button("15 Seconds", new GUILayoutOption[0])) {
+			if (GUILayout.Button("15 Seconds")) {
 				turnTime = 15;
 			}
-			if (GUILayout.Button("30 Seconds", new GUILayoutOption[0])) {
+			if (GUILayout.Button("30 Seconds")) {
 				turnTime = 30;
 			}
 			
 			//respawn time
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
 			if (respawnTime == 0) {
-				GUILayout.Label("Respawn Time: instant", new GUILayoutOption[0]);
+				GUILayout.Label("Respawn Time: instant");
 			}
 			else if (respawnTime == 240) {
-				GUILayout.Label("Respawn Time: shorter", new GUILayoutOption[0]);
+				GUILayout.Label("Respawn Time: shorter");
 			}
 			else if (respawnTime == 480) {
-				GUILayout.Label("Respawn Time: longer", new GUILayoutOption[0]);
+				GUILayout.Label("Respawn Time: longer");
 			}	
 			else if (respawnTime == 600) {
-				GUILayout.Label("Respawn Time: longest", new GUILayoutOption[0]);
+				GUILayout.Label("Respawn Time: longest");
 			}	
 			
-			if (GUILayout.Button("instant", new GUILayoutOption[0])) {
+			if (GUILayout.Button("instant")) {
 				respawnTime = 0;
 			}
-			if (GUILayout.Button("shorter", new GUILayoutOption[0])) {
+			if (GUILayout.Button("shorter")) {
 				respawnTime = 240;
 			}
-			if (GUILayout.Button("longer", new GUILayoutOption[0])) {
+			if (GUILayout.Button("longer")) {
 				respawnTime = 480;
 			}
-			if (GUILayout.Button("longest", new GUILayoutOption[0])) {
+			if (GUILayout.Button("longest")) {
 				respawnTime = 600;
 			}
 			
 			//Match and Turn Timers
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
 			if (matchLength == 60) {
-				GUILayout.Label("Match Time: 1 Minute", new GUILayoutOption[0]);
+				GUILayout.Label("Match Time: 1 Minute");
 			}
 			else if (matchLength == 120) {
-				GUILayout.Label("Match Time: 2 Minutes", new GUILayoutOption[0]);
+				GUILayout.Label("Match Time: 2 Minutes");
 			}
 			else if (matchLength == 180) {
-				GUILayout.Label("Match Time: 3 Minutes", new GUILayoutOption[0]);
+				GUILayout.Label("Match Time: 3 Minutes");
 			}	
 			
-			if (GUILayout.Button("1 Minute", new GUILayoutOption[0])) {
+			if (GUILayout.Button("1 Minute")) {
 				matchLength = 60;
 			}
-			if (GUILayout.Button("2 Minutes", new GUILayoutOption[0])) {
+			if (GUILayout.Button("2 Minutes")) {
 				matchLength = 120;
 			}
-			if (GUILayout.Button("3 Minutes", new GUILayoutOption[0])) {
+			if (GUILayout.Button("3 Minutes")) {
 				matchLength = 180;
 			}
 			
 			//Pickup delays
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
 			if (pickupDelay == 0) {
-				GUILayout.Label("Pickup delay: none", new GUILayoutOption[0]);
+				GUILayout.Label("Pickup delay: none");
 			}
 			else if (pickupDelay == 200) {
-				GUILayout.Label("Pickup delay: tiny", new GUILayoutOption[0]);
+				GUILayout.Label("Pickup delay: tiny");
 			}
 			else if (pickupDelay == 400) {
-				GUILayout.Label("Pickup delay: short", new GUILayoutOption[0]);
+				GUILayout.Label("Pickup delay: short");
 			}
 			else if (pickupDelay == 600) {
-				GUILayout.Label("Pickup delay: long", new GUILayoutOption[0]);
+				GUILayout.Label("Pickup delay: long");
 			}	
 			else if (pickupDelay == 800) {
-				GUILayout.Label("Pickup delay: very long", new GUILayoutOption[0]);
+				GUILayout.Label("Pickup delay: very long");
 			}
 			
-			if (GUILayout.Button("none", new GUILayoutOption[0])) {
+			if (GUILayout.Button("none")) {
 				pickupDelay = 0;
 			}
-			if (GUILayout.Button("tiny", new GUILayoutOption[0])) {
+			if (GUILayout.Button("tiny")) {
 				pickupDelay = 200;
 			}
-			if (GUILayout.Button("short", new GUILayoutOption[0])) {
+			if (GUILayout.Button("short")) {
 				pickupDelay = 400;
 			}
-			if (GUILayout.Button("long", new GUILayoutOption[0])) {
+			if (GUILayout.Button("long")) {
 				pickupDelay = 600;
 			}
-			if (GUILayout.Button("very long", new GUILayoutOption[0])) {
+			if (GUILayout.Button("very long")) {
 				pickupDelay = 800;
 			}
 		
 			
 			//Hud options
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
-			showAvatarsOnHUD = GUILayout.Toggle(showAvatarsOnHUD, "Show Avatars on HUD? (turn off for performance boost)", new GUILayoutOption[0]);
+			showAvatarsOnHUD = GUILayout.Toggle(showAvatarsOnHUD, "Show Avatars on HUD? (turn off for performance boost)");
 			
-			inGameHud = GUILayout.Toggle(inGameHud, "Show card and health over your character?", new GUILayoutOption[0]);
+			inGameHud = GUILayout.Toggle(inGameHud, "Show card and health over your character?");
 
-			if (GUILayout.Button("Reset", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Reset")) {
 				turnTime = d_turnTime;
 				respawnTime = d_respawnTime;
 				matchLength = d_matchLength;
@@ -545,13 +545,13 @@ public class MasterScript : MonoBehaviour {
 			
 			
 			
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
 			GUILayout.EndScrollView();
 		}
 		
 		if (GameState == "MATCHING") {
-			if (GUILayout.Button("Back", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Back")) {
 				GameState = "TITLE";
 				GameObject title = GameObject.Find("TitleGraphics");
 				foreach (Transform child in title.transform) {
@@ -568,17 +568,17 @@ public class MasterScript : MonoBehaviour {
 			// Each press cycles the mode: Card, then Survival, then Feed the Thing, then back to
 			// Card.
 			if (gameStyle == "CARD") {
-				if (GUILayout.Button("Game Type: Card", new GUILayoutOption[0])) {
+				if (GUILayout.Button("Game Type: Card")) {
 					gameStyle = "SURVIVAL";
 				}
 			}
 			else if (gameStyle == "SURVIVAL") {
-				if (GUILayout.Button("Game Type: Survival", new GUILayoutOption[0])) {
+				if (GUILayout.Button("Game Type: Survival")) {
 					gameStyle = "FEEDTHETHING";
 				}
 			}
 			else if (gameStyle == "FEEDTHETHING") {
-				if (GUILayout.Button("Game Type: Feed the Thing", new GUILayoutOption[0])) {
+				if (GUILayout.Button("Game Type: Feed the Thing")) {
 					gameStyle = "CARD";
 				}
 			}
@@ -588,7 +588,7 @@ public class MasterScript : MonoBehaviour {
 		
 		if (GameState == "CHARACTER") {
 			
-			if (GUILayout.Button("Back", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Back")) {
 				GameState = "TITLE";
 				Destroy(tempAvatar);
 				Destroy(tempAvatarB);
@@ -604,11 +604,11 @@ public class MasterScript : MonoBehaviour {
 			}
 			//Write name
 
-			GUILayout.Label("Enter Name:", new GUILayoutOption[0]);
-			charaName = GUILayout.TextField(charaName, new GUILayoutOption[0]);
+			GUILayout.Label("Enter Name:");
+			charaName = GUILayout.TextField(charaName);
 			
 			//char model
-			if (GUILayout.Button("Change Model Type", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Change Model Type")) {
 				// Wraps after 10 to stay inside the 11 prefabs MakeModel knows.
 				modelType++;
 				if (modelType > 10) {
@@ -617,18 +617,18 @@ public class MasterScript : MonoBehaviour {
 				MakeModel();
 			}
 			//colour
-			GUILayout.Label("Colour 1:", new GUILayoutOption[0]);
-			col1.r = GUILayout.HorizontalSlider(col1.r, 0, 1, new GUILayoutOption[0]);
-			col1.g = GUILayout.HorizontalSlider(col1.g, 0, 1, new GUILayoutOption[0]);
-			col1.b = GUILayout.HorizontalSlider(col1.b, 0, 1, new GUILayoutOption[0]);
-			GUILayout.Label("Colour 2:", new GUILayoutOption[0]);
-			col2.r = GUILayout.HorizontalSlider(col2.r, 0, 1, new GUILayoutOption[0]);
-			col2.g = GUILayout.HorizontalSlider(col2.g, 0, 1, new GUILayoutOption[0]);
-			col2.b = GUILayout.HorizontalSlider(col2.b, 0, 1, new GUILayoutOption[0]);
-			GUILayout.Label("Colour 3:", new GUILayoutOption[0]);
-			col3.r = GUILayout.HorizontalSlider(col3.r, 0, 1, new GUILayoutOption[0]);
-			col3.g = GUILayout.HorizontalSlider(col3.g, 0, 1, new GUILayoutOption[0]);
-			col3.b = GUILayout.HorizontalSlider(col3.b, 0, 1, new GUILayoutOption[0]);
+			GUILayout.Label("Colour 1:");
+			col1.r = GUILayout.HorizontalSlider(col1.r, 0, 1);
+			col1.g = GUILayout.HorizontalSlider(col1.g, 0, 1);
+			col1.b = GUILayout.HorizontalSlider(col1.b, 0, 1);
+			GUILayout.Label("Colour 2:");
+			col2.r = GUILayout.HorizontalSlider(col2.r, 0, 1);
+			col2.g = GUILayout.HorizontalSlider(col2.g, 0, 1);
+			col2.b = GUILayout.HorizontalSlider(col2.b, 0, 1);
+			GUILayout.Label("Colour 3:");
+			col3.r = GUILayout.HorizontalSlider(col3.r, 0, 1);
+			col3.g = GUILayout.HorizontalSlider(col3.g, 0, 1);
+			col3.b = GUILayout.HorizontalSlider(col3.b, 0, 1);
 			
 			tempAvatar.transform.Find("AvatarAnim").Find("Armature").Find("Bone_000").Find("Bone_001").Find("Bone").gameObject.renderer.materials[0].SetColor("_Color", col1);
 			tempAvatar.transform.Find("AvatarAnim").Find("Armature").Find("Bone_000").Find("Bone_001").Find("Bone").gameObject.renderer.materials[1].SetColor("_Color", col2);
@@ -643,9 +643,9 @@ public class MasterScript : MonoBehaviour {
 			tempAvatarB.transform.eulerAngles = new Vector3(0, Input.mousePosition.x / 10, 0);
 			tempAvatar.transform.eulerAngles = new Vector3(0, 180 + Input.mousePosition.x / 10, 0);
 			
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			
-			if (GUILayout.Button("Random", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Random")) {
 				col1.r = Random.Range(0f, 1f);
 				col1.g = Random.Range(0f, 1f);
 				col1.b = Random.Range(0f, 1f);
@@ -660,9 +660,9 @@ public class MasterScript : MonoBehaviour {
 				MakeModel();
 			}
 			
-			GUILayout.Label(string.Empty, new GUILayoutOption[0]);
+			GUILayout.Label(string.Empty);
 			//save
-			if (GUILayout.Button("Save Character", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Save Character")) {
 				CharacterProfileManager manager = GameObject.Find("_Characters").GetComponent<CharacterProfileManager>();
 				GameObject profile = new GameObject();
 				profile.AddComponent<CharacterProfile>();
@@ -711,40 +711,40 @@ public class MasterScript : MonoBehaviour {
 	/// </summary>
 	private void ControlSetup() {
 		if (controlState == "TOP") {
-			if (GUILayout.Button("Back", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Back")) {
 				GameState = "TITLE";
 				GameObject title = GameObject.Find("TitleGraphics");
 				foreach (Transform child in title.transform) {
 					child.gameObject.renderer.enabled = true;
 				}
 			}
-			if (GUILayout.Button("Configure Keyboard", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Configure Keyboard")) {
 				targetSinput = 0;
 				controlState = "KEY";
 				
 			}
-			if (GUILayout.Button("Configure Joystick1", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Configure Joystick1")) {
 				targetSinput = 1;
 				controlState = "JOY";
 			}
-			if (GUILayout.Button("Configure Joystick2", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Configure Joystick2")) {
 				targetSinput = 2;
 				controlState = "JOY";	
 			}
-			if (GUILayout.Button("Configure Joystick3", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Configure Joystick3")) {
 				targetSinput = 3;
 				controlState = "JOY";	
 			}
-			if (GUILayout.Button("Configure Joystick4", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Configure Joystick4")) {
 				targetSinput = 4;
 				controlState = "JOY";
 			}
-			if (GUILayout.Button("Configure Keyboard2", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Configure Keyboard2")) {
 				targetSinput = 5;
 				controlState = "KEY";
 			}
 			
-			if (GUILayout.Button("Reset All Inputs", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Reset All Inputs")) {
 				for (int i = 0; i < sinputs.Length; i++) {
 					sinputs[i].ResetSettings();
 				}
@@ -753,53 +753,53 @@ public class MasterScript : MonoBehaviour {
 		}	
 		else if (controlState == "KEY" || controlState == "JOY") {
 			
-			if (GUILayout.Button("Back", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Back")) {
 				controlState = "TOP";
 			}
 			
-			if (GUILayout.Button("Jump: " + sinputs[targetSinput].jumpKey, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Jump: " + sinputs[targetSinput].jumpKey)) {
 				// The current mode ("KEY" or "JOY") is passed to the Sinput before controlState
 				// changes to "WAITFORSINPUT". While waiting, no branch here draws anything.
 				sinputs[targetSinput].SetKeyInterface("jumpKey", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Card1: " + sinputs[targetSinput].card1Key, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Card1: " + sinputs[targetSinput].card1Key)) {
 				sinputs[targetSinput].SetKeyInterface("card1Key", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Card2: " + sinputs[targetSinput].card2Key, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Card2: " + sinputs[targetSinput].card2Key)) {
 				sinputs[targetSinput].SetKeyInterface("card2Key", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Card3: " + sinputs[targetSinput].card3Key, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Card3: " + sinputs[targetSinput].card3Key)) {
 				sinputs[targetSinput].SetKeyInterface("card3Key", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Quit: " + sinputs[targetSinput].quitKey, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Quit: " + sinputs[targetSinput].quitKey)) {
 				sinputs[targetSinput].SetKeyInterface("quitKey", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Left: " + sinputs[targetSinput].leftKey, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Left: " + sinputs[targetSinput].leftKey)) {
 				sinputs[targetSinput].SetKeyInterface("leftKey", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Right: " + sinputs[targetSinput].rightKey, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Right: " + sinputs[targetSinput].rightKey)) {
 				sinputs[targetSinput].SetKeyInterface("rightKey", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Up: " + sinputs[targetSinput].upKey, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Up: " + sinputs[targetSinput].upKey)) {
 				sinputs[targetSinput].SetKeyInterface("upKey", controlState);
 				controlState = "WAITFORSINPUT";
 			}
 			
-			if (GUILayout.Button("Down: " + sinputs[targetSinput].downKey, new GUILayoutOption[0])) {
+			if (GUILayout.Button("Down: " + sinputs[targetSinput].downKey)) {
 				sinputs[targetSinput].SetKeyInterface("downKey", controlState);
 				controlState = "WAITFORSINPUT";
 			}
@@ -807,19 +807,19 @@ public class MasterScript : MonoBehaviour {
 			// Only joystick configuration offers the axis bindings.
 			if (controlState == "JOY") {
 				
-				if (GUILayout.Button("Horizontal Axis: " + sinputs[targetSinput].joyHorizontal, new GUILayoutOption[0])) {
+				if (GUILayout.Button("Horizontal Axis: " + sinputs[targetSinput].joyHorizontal)) {
 					sinputs[targetSinput].SetAxisInterface("joyHorizontal", controlState);
 					controlState = "WAITFORSINPUT";
 				}
 				
-				if (GUILayout.Button("Vertical Axis: " + sinputs[targetSinput].joyVertical, new GUILayoutOption[0])) {
+				if (GUILayout.Button("Vertical Axis: " + sinputs[targetSinput].joyVertical)) {
 					sinputs[targetSinput].SetAxisInterface("joyVertical", controlState);
 					controlState = "WAITFORSINPUT";
 				}
 				
 			}
 			
-			if (GUILayout.Button("Reset", new GUILayoutOption[0])) {
+			if (GUILayout.Button("Reset")) {
 				sinputs[targetSinput].ResetSettings();
 			}
 			

@@ -5,10 +5,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public class GUILayoutOption
-	{
-	}
-
 	public static class GUI
 	{
 		internal static List<string> drawn = new List<string>();
@@ -33,16 +29,16 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static bool Button(string text, GUILayoutOption[] options) { return GUI.Clicked("button: " + text, text); }
+		public static bool Button(string text) { return GUI.Clicked("button: " + text, text); }
 
-		public static void Label(string text, GUILayoutOption[] options)
+		public static void Label(string text)
 		{
 			if (text != string.Empty) {
 				GUI.drawn.Add("label: " + text);
 			}
 		}
 
-		public static string TextField(string text, GUILayoutOption[] options)
+		public static string TextField(string text)
 		{
 			if (GUI.typed != null) {
 				text = GUI.typed;
@@ -52,7 +48,7 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static float HorizontalSlider(float value, float left, float right, GUILayoutOption[] options)
+		public static float HorizontalSlider(float value, float left, float right)
 		{
 			if (GUI.slideIndex == GUI.sliders) {
 				value = System.Math.Min(System.Math.Max(GUI.slideValue, left), right);
@@ -62,7 +58,7 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static bool Toggle(bool value, string text, GUILayoutOption[] options)
+		public static bool Toggle(bool value, string text)
 		{
 			if (GUI.click == text) {
 				GUI.click = null;
@@ -72,7 +68,7 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUILayoutOption[] options) { return scrollPosition; }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition) { return scrollPosition; }
 
 		public static void EndScrollView()
 		{
